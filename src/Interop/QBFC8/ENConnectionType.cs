@@ -1,0 +1,16 @@
+namespace Interop.QBFC8
+{
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    using System.Runtime.Versioning;
+    
+    [TypeIdentifier("522c4045-1473-453f-aafb-69396450bb13", "Interop.QBFC8.ENConnectionType")]
+    public enum ENConnectionType
+    {
+        ctUnknown,
+        ctLocalQBD,
+        ctRemoteQBD,
+        ctLocalQBDLaunchUI,
+        ctRemoteQBOE
+    }
+}

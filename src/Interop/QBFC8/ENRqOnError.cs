@@ -1,0 +1,15 @@
+namespace Interop.QBFC8
+{
+    using System.CodeDom.Compiler;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    using System.Runtime.Versioning;
+    
+    [TypeIdentifier("522c4045-1473-453f-aafb-69396450bb13", "Interop.QBFC8.ENRqOnError")]
+    public enum ENRqOnError
+    {
+        roeStop,
+        roeContinue,
+        roeRollback
+    }
+}

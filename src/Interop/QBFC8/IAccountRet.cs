@@ -1,0 +1,14 @@
+namespace Interop.QBFC8
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    using System.Runtime.Versioning;
+
+    [ComImport, Guid("93020513-3363-4A4E-A137-A59D5CACF5C4"), TypeIdentifier]
+    public interface IAccountRet : IQBBase
+    {
+        [DispId(9)]
+        IQBStringType FullName { [DispId(9), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+}
