@@ -13,9 +13,9 @@ namespace Zenlelix.Brabenix.FennoRix
 {
     static class Logger
     {
+        private static readonly DateTime StartDate = DateTime.UtcNow;
         private static readonly ILog RegularLogger = GetRegularLogger();
         private static readonly ILog ErrorLogger = GetErrorLogger();
-        private static readonly DateTime StartDate = DateTime.UtcNow;
 
         /// <summary>
         /// Call before exit so the background forwarders write out queued entries before the file
@@ -144,12 +144,14 @@ namespace Zenlelix.Brabenix.FennoRix
 
             // All levels pass here, so the appenders alone decide what gets written.
             castedLogger.Level = Level.All;
+            castedLogger.Hierarchy.Configured = true;
 
             return logger;
         }
 
         private static ILog GetRegularLogger()
         {
+            DeleteOldLogs();
             return GetLogger("RegularLogger", GetRegularAppender("Regular"));
         }
 

@@ -141,7 +141,7 @@ namespace Zenlelix.Brabenix.FennoRix
                     return;
                 }
 
-                _portListenerHttps = new PortListener("Https://" + ConfigurationManager.AppSettings.Get("Prefix"),
+                _portListenerHttps = new PortListener("https://" + ConfigurationManager.AppSettings.Get("Prefix"),
                     ConfigurationManager.AppSettings.Get("HttpsPort#"), _allowLocalHost);
 
                 _portListenerHttps._newRequestEvent += new EventHandler(RaiseNewRequestEvent);
@@ -152,7 +152,7 @@ namespace Zenlelix.Brabenix.FennoRix
                 // the same flag before touching it.
                 if (_allowLocalHost)
                 {
-                    _portListenerHttp = new PortListener("Http://" + ConfigurationManager.AppSettings.Get("Prefix"),
+                    _portListenerHttp = new PortListener("http://" + ConfigurationManager.AppSettings.Get("Prefix"),
                         ConfigurationManager.AppSettings.Get("HttpPort#"), _allowLocalHost);
 
                     _portListenerHttp._newRequestEvent += new EventHandler(RaiseNewRequestEvent);

@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Reflection;
-using Zenlelix.Brabenix.FennoRix.StaticTools;
 
 namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 {

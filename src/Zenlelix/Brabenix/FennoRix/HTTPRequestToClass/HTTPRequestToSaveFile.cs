@@ -169,7 +169,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 
                     _saveFile.Save();
 
-                    if (_saveFile.Status != null)
+                    if (_saveFile.Status != "Saved Successfully")
                     {
                         throw new Exception(_saveFile.Status);
                     }

@@ -1,0 +1,11 @@
+namespace Zenlelix.Brabenix.FennoRix.ComputerAccess
+{
+	/// <remarks>
+	/// Base of the classes that reach the computer for the portal; DebugMessage keeps the detail
+	/// of the last failure.
+	/// </remarks>
+	public class BaseAccess
+	{
+		public virtual string DebugMessage { get; set; }
+	}
+}
