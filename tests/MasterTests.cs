@@ -40,6 +40,21 @@ namespace FennoRix.Tests
 			Assert.StartsWith("Error", _portal.Send("Master/Unknown"));
 			Assert.StartsWith("Error", _portal.Send("Nobody/Version2"));
 			Assert.Equal("", _portal.Send("Master/Version", method: "OPTIONS"));
+			Assert.Equal("http://localhost:8000", Preflight("http://localhost:8000"));
+			Assert.Null(Preflight("http://elsewhere.example"));
+		}
+
+		private string Preflight(string origin)
+		{
+			var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://localhost:" + _portal.Port + "/Master/Version");
+			request.Method = "OPTIONS";
+			request.Headers["Origin"] = origin;
+			request.Headers["Access-Control-Request-Method"] = "POST";
+			using (var response = request.GetResponse())
+			{
+				Assert.Equal(origin == "http://localhost:8000" ? "POST" : null, response.Headers["Access-Control-Allow-Methods"]);
+				return response.Headers["Access-Control-Allow-Origin"];
+			}
 		}
 
 		[Fact]
