@@ -42,6 +42,7 @@ namespace Zenlelix.Brabenix.FennoRix
 		{
 			X509Store store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
 			X509Certificate2 certificate = null;
+			CspParameters keyContainer = null;
 			bool stored = false;
 			bool result = false;
 			try
@@ -74,7 +75,7 @@ namespace Zenlelix.Brabenix.FennoRix
 				{
 					keyContainerName = BitConverter.ToString(hash.ComputeHash(generated.GetTbsCertificate())).Replace("-", "");
 				}
-				CspParameters keyContainer = new CspParameters { KeyContainerName = keyContainerName, Flags = CspProviderFlags.UseMachineKeyStore };
+				keyContainer = new CspParameters { KeyContainerName = keyContainerName, Flags = CspProviderFlags.UseMachineKeyStore };
 				using (RSACryptoServiceProvider key = new RSACryptoServiceProvider(keyContainer))
 				{
 					key.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
@@ -107,11 +108,18 @@ namespace Zenlelix.Brabenix.FennoRix
 			}
 			finally
 			{
-				// An unbound certificate is dropped again, so the next start makes and binds a
-				// new one instead of finding this one.
-				if (stored && !result)
+				// An unbound certificate is dropped again with its key, so the next start makes
+				// and binds a new one instead of finding this one.
+				if (!result && stored)
 				{
 					store.Remove(certificate);
+				}
+				if (!result && keyContainer != null)
+				{
+					using (RSACryptoServiceProvider key = new RSACryptoServiceProvider(keyContainer))
+					{
+						key.PersistKeyInCsp = false;
+					}
 				}
 				store.Close();
 			}
