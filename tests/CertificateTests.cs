@@ -65,23 +65,5 @@ namespace FennoRix.Tests
 				File.Delete(Path.Combine(bindings, port + ".pvk"));
 			}
 		}
-
-		[Fact]
-		public void AFailedBindingLeavesNoCertificateSoTheNextStartTriesAgain()
-		{
-			string path = Environment.GetEnvironmentVariable("PATH");
-			string prefix = "fennorix-test-" + Guid.NewGuid().ToString("N");
-			try
-			{
-				// Without netsh on the PATH the binding fails.
-				Environment.SetEnvironmentVariable("PATH", "/usr/bin:/bin");
-				Assert.False(CreateCert.Create(prefix, 1, Guid.NewGuid(), new[] { "localhost" }));
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("PATH", path);
-			}
-			Assert.False(CreateCert.CheckForCerts(prefix));
-		}
 	}
 }

@@ -41,9 +41,6 @@ namespace Zenlelix.Brabenix.FennoRix
 		public static bool Create(string prefix, int port, Guid password, string[] subjectAlternativeNames)
 		{
 			X509Store store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
-			X509Certificate2 certificate = null;
-			CspParameters keyContainer = null;
-			bool stored = false;
 			bool result = false;
 			try
 			{
@@ -65,7 +62,7 @@ namespace Zenlelix.Brabenix.FennoRix
 					alternativeName => new GeneralName(IPAddress.TryParse(alternativeName, out _) ? GeneralName.IPAddress : GeneralName.DnsName, alternativeName))));
 				generator.AddExtension(X509Extensions.ExtendedKeyUsage, false, new ExtendedKeyUsage(KeyPurposeID.id_kp_serverAuth));
 				Org.BouncyCastle.X509.X509Certificate generated = generator.Generate(new Asn1SignatureFactory("SHA256WithRSA", keyPair.Private, random));
-				certificate = new X509Certificate2(generated.GetEncoded());
+				X509Certificate2 certificate = new X509Certificate2(generated.GetEncoded());
 
 				// The store keeps only the certificate; its key is kept where Mono's store looks
 				// for it when reading the certificate back: the machine key container named by
@@ -75,7 +72,7 @@ namespace Zenlelix.Brabenix.FennoRix
 				{
 					keyContainerName = BitConverter.ToString(hash.ComputeHash(generated.GetTbsCertificate())).Replace("-", "");
 				}
-				keyContainer = new CspParameters { KeyContainerName = keyContainerName, Flags = CspProviderFlags.UseMachineKeyStore };
+				CspParameters keyContainer = new CspParameters { KeyContainerName = keyContainerName, Flags = CspProviderFlags.UseMachineKeyStore };
 				using (RSACryptoServiceProvider key = new RSACryptoServiceProvider(keyContainer))
 				{
 					key.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
@@ -83,7 +80,6 @@ namespace Zenlelix.Brabenix.FennoRix
 				}
 				store.Open(OpenFlags.ReadWrite);
 				store.Add(certificate);
-				stored = true;
 				Logger.Info(string.Format(CultureInfo.InvariantCulture, @"Created certificate for '{0}' ({1}), thumbprint {2}", prefix, string.Join(";", subjectAlternativeNames), certificate.Thumbprint));
 
 				ProcessStartInfo networkInfo = new ProcessStartInfo("netsh", string.Format(CultureInfo.InvariantCulture,
@@ -108,19 +104,6 @@ namespace Zenlelix.Brabenix.FennoRix
 			}
 			finally
 			{
-				// An unbound certificate is dropped again with its key, so the next start makes
-				// and binds a new one instead of finding this one.
-				if (!result && stored)
-				{
-					store.Remove(certificate);
-				}
-				if (!result && keyContainer != null)
-				{
-					using (RSACryptoServiceProvider key = new RSACryptoServiceProvider(keyContainer))
-					{
-						key.PersistKeyInCsp = false;
-					}
-				}
 				store.Close();
 			}
 			return result;
