@@ -69,11 +69,19 @@ def serve(model, port, inventory):
     """Keeps the pseudo-terminal pair: socat makes PORT, waits until it is opened, runs the
     reader on its far side, and ends when the program closes it; then a new pair is made."""
     libc = ctypes.CDLL(None)
-    signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))
+    socat = None
+
+    def stop(*_):
+        if socat:
+            socat.terminate()  # socat then removes PORT
+            socat.wait()
+        sys.exit(0)
+    signal.signal(signal.SIGTERM, stop)
     while True:
-        subprocess.run(['socat', 'pty,link=%s,rawer,wait-slave' % port,
-                        'EXEC:%s %s %s %s' % (sys.executable, os.path.abspath(__file__), model, inventory)],
-                       preexec_fn=lambda: libc.prctl(1, signal.SIGTERM))  # ends with this process
+        socat = subprocess.Popen(['socat', 'pty,link=%s,rawer,wait-slave' % port,
+                                  'EXEC:%s %s %s %s' % (sys.executable, os.path.abspath(__file__), model, inventory)],
+                                 preexec_fn=lambda: libc.prctl(1, signal.SIGTERM))  # ends with this process
+        socat.wait()
         time.sleep(0.05)
 
 
