@@ -74,7 +74,6 @@ def serve(model, port, inventory):
     def stop(*_):
         if socat:
             socat.terminate()  # socat then removes PORT
-            socat.wait()
         sys.exit(0)
     signal.signal(signal.SIGTERM, stop)
     while True:
