@@ -29,13 +29,6 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
         private volatile string _filePath, _status;
         private readonly object _errorLock = new object();
 
-        public QuickBooksInterface()
-        {
-            _openFileDialog = new OpenFileDialog();
-            _openFileDialog.Filter = "QuickBooks company files (*.qbw)|*.qbw|All files (*.*)|*.*";
-            _openFileDialog.FileOk += (Sender, e) => openFileDialog_FileOk(Sender, e);
-        }
-
         public string FinancialExportServiceEndpointAddress { get; set; }
 
         public bool IsGettingFile
@@ -113,6 +106,11 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
 
         public void BeginGetFilePath()
         {
+            // The dialog is made on the thread that shows it.
+            _openFileDialog = new OpenFileDialog();
+            _openFileDialog.Title = "Open QuickBooks company file";
+            _openFileDialog.Filter = "QuickBooks company files (*.qbw)|*.qbw|All files (*.*)|*.*";
+            _openFileDialog.FileOk += (Sender, e) => openFileDialog_FileOk(Sender, e);
             // On OK, openFileDialog_FileOk has already set the path and cleared the flag.
             if (_openFileDialog.ShowDialog(ProcessManipulation.GetForemostIEWindow()) != DialogResult.OK)
             {
@@ -399,7 +397,6 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
                 _errorAnswered = false;
                 _hasErrors = true;
             }
-            Logger.Error("QuickBooks export of " + OrganizationName + " failed", error);
             try
             {
                 service.UploadErrorLog(DateTime.Now.ToString("s") + " Organization: " + OrganizationName + " (" + OrganizationId + ")"
@@ -407,7 +404,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
             }
             catch (Exception uploadError)
             {
-                Logger.Error("Could not upload the QuickBooks export error log", uploadError);
+                DebugMessage += Environment.NewLine + "The error log could not be sent: " + uploadError;
             }
             lock (_errorLock)
             {
