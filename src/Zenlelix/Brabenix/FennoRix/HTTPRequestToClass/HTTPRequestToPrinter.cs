@@ -191,7 +191,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 						stream.Close();
 						reader.Close();
 
-						_printer.PrintCouponLabel(printerName, coupon, expiration, labelStyle);
+						_printer.PrintCouponLabel(printerName, coupon, labelStyle, expiration);
 					}
 					else
 					{
