@@ -14,10 +14,18 @@ namespace FennoRix.Tests
 	{
 		private static readonly string HttpPort = ConfigurationManager.AppSettings["HttpPort#"];
 
-		private static string Version()
+		private static string Version(string function = "Version", string body = null)
 		{
-			HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://localhost:" + HttpPort + "/Master/Version");
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://localhost:" + HttpPort + "/Master/" + function);
 			request.Referer = "http://localhost/";
+			if (body != null)
+			{
+				request.Method = "POST";
+				using (var writer = new StreamWriter(request.GetRequestStream()))
+				{
+					writer.Write(body);
+				}
+			}
 			using (var reader = new StreamReader(request.GetResponse().GetResponseStream()))
 			{
 				return reader.ReadToEnd();
@@ -35,6 +43,11 @@ namespace FennoRix.Tests
 				Assert.Equal("Listening", icon.Text);
 				Assert.False(menu("Start").Enabled);
 				Assert.Matches(@"^\d+\.\d+\.\d+$", Version());
+				Assert.Equal("Success!", Version("SetOrganizationId", "organizationId=org-9"));
+				Assert.Equal("org-9", log4net.GlobalContext.Properties["OrgId"]);
+				Assert.StartsWith("Error", Version("NoSuchFunction"));
+				AssertLogged("Regular", "Request Context: Master/SetOrganizationId");
+				AssertLogged("Error", "Function: NoSuchFunction");
 
 				menu("Stop").PerformClick();
 				Assert.Equal("Stopped", icon.Text);
@@ -52,6 +65,16 @@ namespace FennoRix.Tests
 			}
 			Assert.True(tray.IsDisposed);
 			Assert.Throws<WebException>(() => Version());
+		}
+
+		private static void AssertLogged(string folder, string text)
+		{
+			string logFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FennoRix", "logs", folder);
+			for (int tries = 0; tries < 50 && !Directory.GetFiles(logFolder).Any(file => File.ReadAllText(file).Contains(text)); tries++)
+			{
+				System.Threading.Thread.Sleep(100);
+			}
+			Assert.Contains(Directory.GetFiles(logFolder), file => File.ReadAllText(file).Contains(text));
 		}
 	}
 }
