@@ -19,29 +19,23 @@ namespace FennoRix.Tests
 	/// </summary>
 	public sealed class PrintingStandIns : IDisposable
 	{
-		public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-		public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "printing-" + Guid.NewGuid());
-		public readonly string Endpoint;
-		private readonly Process _services;
+		public readonly ServicesStandIn Services = new ServicesStandIn();
 
 		public PrintingStandIns()
 		{
-			Assert.Equal(0, PrinterTests.Run("bash", Path.Combine(Root, "stubs/printers/setup") + " /tmp/zebra.out").Item1);
-			PrinterTests.Run("cp", "-r " + Path.Combine(Root, "stubs/services/sample-data") + " " + DataFolder);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Endpoint = "http://127.0.0.1:" + port + "/PrintingService.asmx";
-			_services = Process.Start(new ProcessStartInfo("mono", Path.Combine(Root, "stubs/services/bin/Debug/net48/Services.exe") + " " + port + " " + DataFolder) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-			_services.BeginErrorReadLine();
-			_services.StandardOutput.ReadLine();
+			string root = ServicesStandIn.Root;
+			Assert.Equal(0, PrinterTests.Run("bash", Path.Combine(root, "stubs/printers/setup") + " /tmp/zebra.out").Item1);
+			PrinterTests.Run("cp", "-r " + Path.Combine(root, "stubs/services/sample-data") + "/. " + Services.Folder);
+		}
+
+		public string Endpoint
+		{
+			get { return Services.Url("PrintingService.asmx"); }
 		}
 
 		public void Dispose()
 		{
-			_services.Kill();
-			Directory.Delete(DataFolder, true);
+			Services.Dispose();
 		}
 	}
 
@@ -133,7 +127,7 @@ namespace FennoRix.Tests
 			Assert.Equal("Success!", _portal.Send("Printer/PrintTestLabel", "printerType=Label\nprinterName=PDF\ntemplateName=NoSuchTemplate"));
 			WaitUntilFinished();
 			Assert.Contains("NoSuchTemplate", _portal.Send("Printer/DebugMessage"));
-			Assert.Contains("NoSuchTemplate", File.ReadAllText(Path.Combine(_standIns.DataFolder, "printing/errors.log")));
+			Assert.Contains("NoSuchTemplate", File.ReadAllText(Path.Combine(_standIns.Services.Folder, "printing/errors.log")));
 		}
 
 		[Fact]

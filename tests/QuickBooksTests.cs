@@ -9,68 +9,19 @@ using Xunit;
 
 namespace FennoRix.Tests
 {
-	/// <summary>
-	/// The services stand-in program on a free port with a data folder of its own, for the
-	/// financial export service.
-	/// </summary>
-	public sealed class FinancialExportServiceStandIn : IDisposable
-	{
-		public readonly string Folder = Path.Combine(Path.GetTempPath(), "qbtests-" + Guid.NewGuid());
-		public readonly string Url;
-		private readonly Process _services;
-
-		public FinancialExportServiceStandIn()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Directory.CreateDirectory(Folder);
-			string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/services/bin/Debug/net48/Services.exe"));
-			_services = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + Path.Combine(Folder, "data") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-			_services.BeginOutputReadLine();
-			_services.BeginErrorReadLine();
-			Url = "http://127.0.0.1:" + port + "/FinancialExportService.asmx";
-			for (int i = 0; i < 100; i++)
-			{
-				try
-				{
-					using (new TcpClient("127.0.0.1", port)) { }
-					return;
-				}
-				catch (SocketException)
-				{
-					Thread.Sleep(100);
-				}
-			}
-		}
-
-		public string Financial(string file)
-		{
-			return Path.Combine(Folder, "data", "financial", file);
-		}
-
-		public void Dispose()
-		{
-			_services.Kill();
-			_services.WaitForExit();
-			Directory.Delete(Folder, true);
-		}
-	}
-
-	public class QuickBooksTests : IDisposable, IClassFixture<FinancialExportServiceStandIn>
+	public class QuickBooksTests : IDisposable, IClassFixture<ServicesStandIn>
 	{
 		private readonly Portal _portal = new Portal();
-		private readonly FinancialExportServiceStandIn _service;
+		private readonly ServicesStandIn _service;
 		private readonly string _company1, _company2;
 
-		public QuickBooksTests(FinancialExportServiceStandIn service)
+		public QuickBooksTests(ServicesStandIn service)
 		{
 			_service = service;
 			_company1 = CompanyFile("Account\tBank\tChecking\nAccount\tBank\tSavings\nAccount\tIncome\tSales\nAccount\tIncome\tSales:Services\n"
 				+ "Account\tAccountsPayable\tAccounts Payable\nClass\tStore 1\nClass\tStore 2\nVendor\tAcme Supply\nVendor\tBolt Co\n");
 			_company2 = CompanyFile("Account\tBank\tOperating\nAccount\tIncome\tRetail Sales\nClass\tDowntown\n");
-			Send("SetFinancialExportServiceEndpointAddress", "financialExportServiceEndpointAddress=" + _service.Url);
+			Send("SetFinancialExportServiceEndpointAddress", "financialExportServiceEndpointAddress=" + _service.Url("FinancialExportService.asmx"));
 		}
 
 		public void Dispose()
@@ -81,6 +32,11 @@ namespace FennoRix.Tests
 		private string Send(string function, string body = null)
 		{
 			return _portal.Send("QuickBooksInterface/" + function, body);
+		}
+
+		private string Financial(string file)
+		{
+			return Path.Combine(_service.Folder, "financial", file);
 		}
 
 		private string CompanyFile(string text)
@@ -99,9 +55,9 @@ namespace FennoRix.Tests
 		private Guid Organization(string exports, string mapping)
 		{
 			Guid id = Guid.NewGuid();
-			Directory.CreateDirectory(_service.Financial(id.ToString()));
-			File.WriteAllText(_service.Financial(id + "/exports.txt"), exports);
-			File.WriteAllText(_service.Financial(id + "/mapping.txt"), mapping);
+			Directory.CreateDirectory(Financial(id.ToString()));
+			File.WriteAllText(Financial(id + "/exports.txt"), exports);
+			File.WriteAllText(Financial(id + "/mapping.txt"), mapping);
 			return id;
 		}
 
@@ -204,7 +160,7 @@ namespace FennoRix.Tests
 				+ "40000000-0000-0000-0000-000000000002\t2024-04-02\tCASH\t\t\t8\tSale\n40000000-0000-0000-0000-000000000002\t2024-04-02\tSALES\t\t\t-8\tSale\n";
 			Guid store = Organization(exports, "CASH=Checking\nSALES=Sales\n");
 			Guid other = Organization(exports.Replace("40000000", "50000000"), "CASH=Operating\nSALES=Retail Sales\n");
-			string log = _service.Financial("errors.log");
+			string log = Financial("errors.log");
 
 			Export(_company1 + ";" + _company2, store + ";" + other, "Store;Other");
 			WaitFor("HasErrors");

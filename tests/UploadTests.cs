@@ -17,47 +17,27 @@ namespace FennoRix.Tests
 	public class UploadTests : IDisposable
 	{
 		private readonly Portal _portal = new Portal();
-		private readonly string _folder = Path.Combine(Path.GetTempPath(), "upload-tests-" + Guid.NewGuid());
-		private readonly Process _services;
-		private readonly int _servicesPort;
-
-		public UploadTests()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			_servicesPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(UploadTests).Assembly.Location), "../../../.."));
-			_services = Process.Start(new ProcessStartInfo("mono", "stubs/services/bin/Debug/net48/Services.exe " + _servicesPort + " " + _folder)
-			{
-				WorkingDirectory = root,
-				UseShellExecute = false,
-				RedirectStandardOutput = true,
-			});
-			Assert.StartsWith("Services listening", _services.StandardOutput.ReadLine());
-		}
+		private readonly ServicesStandIn _services = new ServicesStandIn();
 
 		public void Dispose()
 		{
 			_portal.Dispose();
-			_services.Kill();
-			_services.WaitForExit();
-			Directory.Delete(_folder, true);
+			_services.Dispose();
 		}
 
 		private string Upload(string method, string filePath)
 		{
-			return _portal.Send("UploadTextFileInterface/" + method, "{\"FileUploadServiceEndpointAddress\":\"http://127.0.0.1:" + _servicesPort
-				+ "/FileUpload.asmx\",\"FilePath\":\"" + filePath + "\",\"OrganizationId\":\"" + Guid.NewGuid()
+			return _portal.Send("UploadTextFileInterface/" + method, "{\"FileUploadServiceEndpointAddress\":\"" + _services.Url("FileUpload.asmx")
+				+ "\",\"FilePath\":\"" + filePath + "\",\"OrganizationId\":\"" + Guid.NewGuid()
 				+ "\",\"BrabenixUserId\":\"" + Guid.NewGuid() + "\"}");
 		}
 
 		private void AssertUploadedWhole(byte[] bytes)
 		{
-			string path = Path.Combine(_folder, bytes.Length + ".txt");
+			string path = Path.Combine(_services.Folder, bytes.Length + ".txt");
 			File.WriteAllBytes(path, bytes);
 			Assert.Equal("true", Upload("UploadTextFile", path));
-			Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(_folder, "uploads", bytes.Length + ".txt")));
+			Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(_services.Folder, "uploads", bytes.Length + ".txt")));
 		}
 
 		private static byte[] Lines(int length)
@@ -74,10 +54,10 @@ namespace FennoRix.Tests
 			AssertUploadedWhole(Lines(UploadTextFileInterface.ChunkSize * 3 + 1234));
 
 			Assert.Equal("Error Invalid function call sent to the Zenlelix.Brabenix.FennoRix.ComputerAccess.UploadFile.UploadTextFileInterface class. Function: UploadTextFile",
-				Upload("UploadTextFile", Path.Combine(_folder, "missing.txt")));
+				Upload("UploadTextFile", Path.Combine(_services.Folder, "missing.txt")));
 			Assert.Equal("Error Invalid function call sent to the Zenlelix.Brabenix.FennoRix.ComputerAccess.UploadFile.UploadTextFileInterface class. Function: Upload",
-				Upload("Upload", Path.Combine(_folder, "missing.txt")));
-			Assert.False(File.Exists(Path.Combine(_folder, "uploads", "missing.txt")));
+				Upload("Upload", Path.Combine(_services.Folder, "missing.txt")));
+			Assert.False(File.Exists(Path.Combine(_services.Folder, "uploads", "missing.txt")));
 		}
 
 		[Fact]
