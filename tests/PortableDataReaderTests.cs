@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 using Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader;
@@ -143,7 +142,7 @@ namespace FennoRix.Tests
 			Assert.Equal("True", send("IsGettingFile"));
 			Assert.Equal("Error in GetFilePathFromUser: Dialog already open", send("GetFilePathFromUser"));
 			Assert.Equal("Error in GetPortableReaderFile: Dialog already open", send("GetPortableReaderFile", "comPort=\nreaderType=DataLogic\nparentId=\n" + User));
-			answerDialog(file);
+			Portal.AnswerFileDialog(file);
 			waitUntil(() => send("IsGettingFile") == "False");
 			Assert.Equal(file, send("FilePath"));
 			Assert.Equal("012345678905,036000291452", send("GetListOfUPCs"));
@@ -162,7 +161,7 @@ namespace FennoRix.Tests
 		private string readFile(string port, string readerType, string fileName)
 		{
 			Assert.Equal("Success!", send("GetPortableReaderFile", "comPort=" + port + "\nreaderType=" + readerType + "\nparentId=\n" + User));
-			answerDialog(Path.Combine(_folder, fileName));
+			Portal.AnswerFileDialog(Path.Combine(_folder, fileName));
 			waitUntil(() => send("StatusCode") != "0");
 			return send("StatusCode");
 		}
@@ -175,31 +174,6 @@ namespace FennoRix.Tests
 			string script = Path.GetFullPath(Path.Combine(new Uri(typeof(Portal).Assembly.CodeBase).LocalPath, "../../../../../stubs/readers/reader.py"));
 			_readers.Add(Process.Start(new ProcessStartInfo("python3", string.Join(" ", script, model, port, file)) { UseShellExecute = false }));
 			waitUntil(() => File.Exists(port));
-		}
-
-		/// <summary>Types the file name into the program's open or save dialog and presses its button.</summary>
-		private static void answerDialog(string path)
-		{
-			Form dialog = null;
-			Func<Control, bool> isButton = control => control is Button && (control.Text == "Open" || control.Text == "Save");
-			waitUntil(() => (dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && allControls(form).Any(isButton))) != null);
-			dialog.Invoke((MethodInvoker)delegate
-			{
-				allControls(dialog).OfType<ComboBox>().First(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-				((Button)allControls(dialog).First(isButton)).PerformClick();
-			});
-		}
-
-		private static IEnumerable<Control> allControls(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				yield return child;
-				foreach (Control grandChild in allControls(child))
-				{
-					yield return grandChild;
-				}
-			}
 		}
 
 		private static void waitUntil(Func<bool> condition)

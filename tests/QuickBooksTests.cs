@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -76,11 +75,6 @@ namespace FennoRix.Tests
 			Assert.Equal(answer, Send(function));
 		}
 
-		private static void Xdotool(string arguments)
-		{
-			Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true }).WaitForExit();
-		}
-
 		[Fact]
 		public void ConnectsToACompanyFilePickedInTheDialog()
 		{
@@ -88,10 +82,7 @@ namespace FennoRix.Tests
 			Assert.Equal("True", Send("CanLoadAssembly"));
 			Assert.Equal("True", Send("GetQuickBooksFilename"));
 			Assert.Equal("True", Send("IsGettingFile"));
-			Xdotool("search --sync --name \"^Open QuickBooks company file$\"");
-			Thread.Sleep(500);
-			Xdotool("type --delay 20 " + _company1);
-			Xdotool("key Return");
+			Portal.AnswerFileDialog(_company1);
 			WaitFor("IsGettingFile", "False");
 			Assert.Equal(_company1, Send("GetFilePath"));
 
