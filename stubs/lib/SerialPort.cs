@@ -1,6 +1,8 @@
 // Stand-in for System.IO.Ports.SerialPort (System.dll), whose Mono version never raises
 // DataReceived and cannot open a pseudo-terminal: the named port's device node is opened as a
 // stream, a reading thread raises DataReceived, and the line settings are kept as plain values.
+// The node is opened as a serial driver opens it, without making it the program's controlling
+// terminal: otherwise a program started as a session leader is hung up when the reader goes away.
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -27,11 +29,25 @@ namespace System.IO.Ports
 		[DllImport("libc")]
 		private static extern int poll([In, Out] PollFd[] fds, uint count, int timeout);
 
+		[DllImport("libc", SetLastError = true)]
+		private static extern int open(string path, int flags);
+
+		[DllImport("libc", SetLastError = true)]
+		private static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
+
+		[DllImport("libc", SetLastError = true)]
+		private static extern IntPtr write(int fd, byte[] buffer, IntPtr count);
+
+		[DllImport("libc")]
+		private static extern int close(int fd);
+
 		private const short PollIn = 1;
+		// O_RDWR | O_NOCTTY, the same on x86-64 and arm64 Linux.
+		private const int ReadWriteNoControllingTerminal = 0x2 | 0x100;
 
 		private readonly string _portName;
 		private readonly StringBuilder _received = new StringBuilder();
-		private FileStream _input, _output;
+		private int _fd = -1;
 		private Thread _reader;
 		private volatile bool _isOpen;
 
@@ -78,8 +94,11 @@ namespace System.IO.Ports
 			{
 				throw new IOException("The port '" + _portName + "' does not exist.");
 			}
-			_input = new FileStream(_portName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
-			_output = new FileStream(_portName, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+			_fd = open(_portName, ReadWriteNoControllingTerminal);
+			if (_fd < 0)
+			{
+				throw new IOException("The port '" + _portName + "' could not be opened (error " + Marshal.GetLastWin32Error() + ").");
+			}
 			lock (_received)
 			{
 				_received.Length = 0;
@@ -87,7 +106,7 @@ namespace System.IO.Ports
 			_isOpen = true;
 			_reader = new Thread(read);
 			_reader.IsBackground = true;
-			_reader.Start(_input);
+			_reader.Start(_fd);
 		}
 
 		/// <summary>
@@ -96,24 +115,16 @@ namespace System.IO.Ports
 		/// </summary>
 		private void read(object state)
 		{
-			FileStream input = (FileStream)state;
-			PollFd[] fds = { new PollFd { Fd = (int)input.SafeFileHandle.DangerousGetHandle(), Events = PollIn } };
+			int fd = (int)state;
+			PollFd[] fds = { new PollFd { Fd = fd, Events = PollIn } };
 			byte[] buffer = new byte[4096];
-			while (_isOpen && input == _input)
+			while (_isOpen && fd == _fd)
 			{
 				if (poll(fds, 1, 100) <= 0 || !_isOpen)
 				{
 					continue;
 				}
-				int count;
-				try
-				{
-					count = input.Read(buffer, 0, buffer.Length);
-				}
-				catch (IOException)
-				{
-					count = 0;
-				}
+				int count = (int)read(fd, buffer, (IntPtr)buffer.Length);
 				if (count <= 0)
 				{
 					break;
@@ -164,8 +175,17 @@ namespace System.IO.Ports
 			{
 				throw new InvalidOperationException("The port is closed.");
 			}
-			_output.Write(bytes, 0, bytes.Length);
-			_output.Flush();
+			for (int done = 0; done < bytes.Length;)
+			{
+				byte[] rest = new byte[bytes.Length - done];
+				Array.Copy(bytes, done, rest, 0, rest.Length);
+				int count = (int)write(_fd, rest, (IntPtr)rest.Length);
+				if (count < 0)
+				{
+					throw new IOException("Writing to the port '" + _portName + "' failed (error " + Marshal.GetLastWin32Error() + ").");
+				}
+				done += count;
+			}
 		}
 
 		public void Close()
@@ -179,8 +199,8 @@ namespace System.IO.Ports
 			{
 				_reader.Join();
 			}
-			_input.Dispose();
-			_output.Dispose();
+			close(_fd);
+			_fd = -1;
 		}
 	}
 }

@@ -299,13 +299,15 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
                             addJournalEntry(service, journals[j].ToList(), mapping);
                             service.MarkExportAsSuccess(journals[j].Key.ToString());
                         }
-                        catch (Exception e)
+                        catch (Exception e) when (!(e is ThreadAbortException))
                         {
                             reportError(service, modifiedBy, e);
                         }
                     }
                 }
-                catch (Exception e)
+                // The runtime ends a waiting export by aborting its thread when the program exits;
+                // that is not an error to report.
+                catch (Exception e) when (!(e is ThreadAbortException))
                 {
                     reportError(service, modifiedBy, e);
                 }
@@ -385,18 +387,12 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
         }
 
         /// <summary>
-        /// Records the error, sends it to the service's error log and waits until the user
+        /// Sends the error to the service's error log, records it and waits until the user
         /// continues past it or cancels the export.
         /// </summary>
         private void reportError(FinancialExportService.FinancialExportService service, string modifiedBy, Exception error)
         {
             DebugMessage = error.ToString();
-            _status = "Error exporting " + OrganizationName + ": " + error.Message;
-            lock (_errorLock)
-            {
-                _errorAnswered = false;
-                _hasErrors = true;
-            }
             try
             {
                 service.UploadErrorLog(DateTime.Now.ToString("s") + " Organization: " + OrganizationName + " (" + OrganizationId + ")"
@@ -406,8 +402,11 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
             {
                 DebugMessage += Environment.NewLine + "The error log could not be sent: " + uploadError;
             }
+            _status = "Error exporting " + OrganizationName + ": " + error.Message;
             lock (_errorLock)
             {
+                _errorAnswered = false;
+                _hasErrors = true;
                 while (!_errorAnswered)
                 {
                     Monitor.Wait(_errorLock);
