@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Microsoft.Win32;
 using Xunit;
 using Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader;
@@ -143,7 +142,7 @@ namespace FennoRix.Tests
 			Assert.Equal("Error in GetFilePathFromUser: Dialog already open", send("GetFilePathFromUser"));
 			Assert.Equal("Error in GetPortableReaderFile: Dialog already open", send("GetPortableReaderFile", "comPort=\nreaderType=DataLogic\nparentId=\n" + User));
 			Portal.AnswerFileDialog(file);
-			waitUntil(() => send("IsGettingFile") == "False");
+			Portal.WaitUntil(() => send("IsGettingFile") == "False");
 			Assert.Equal(file, send("FilePath"));
 			Assert.Equal("012345678905,036000291452", send("GetListOfUPCs"));
 
@@ -162,7 +161,7 @@ namespace FennoRix.Tests
 		{
 			Assert.Equal("Success!", send("GetPortableReaderFile", "comPort=" + port + "\nreaderType=" + readerType + "\nparentId=\n" + User));
 			Portal.AnswerFileDialog(Path.Combine(_folder, fileName));
-			waitUntil(() => send("StatusCode") != "0");
+			Portal.WaitUntil(() => send("StatusCode") != "0");
 			return send("StatusCode");
 		}
 
@@ -173,16 +172,7 @@ namespace FennoRix.Tests
 			File.WriteAllLines(file, inventory);
 			string script = Path.GetFullPath(Path.Combine(new Uri(typeof(Portal).Assembly.CodeBase).LocalPath, "../../../../../stubs/readers/reader.py"));
 			_readers.Add(Process.Start(new ProcessStartInfo("python3", string.Join(" ", script, model, port, file)) { UseShellExecute = false }));
-			waitUntil(() => File.Exists(port));
-		}
-
-		private static void waitUntil(Func<bool> condition)
-		{
-			for (int i = 0; i < 300 && !condition(); i++)
-			{
-				Thread.Sleep(100);
-			}
-			Assert.True(condition());
+			Portal.WaitUntil(() => File.Exists(port));
 		}
 	}
 }

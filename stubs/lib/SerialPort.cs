@@ -1,6 +1,6 @@
 // Stand-in for System.IO.Ports.SerialPort (System.dll), whose Mono version never raises
-// DataReceived and cannot open a pseudo-terminal: the named port's device node is opened as a
-// stream, a reading thread raises DataReceived, and the line settings are kept as plain values.
+// DataReceived and cannot open a pseudo-terminal: the named port's device node is read and written
+// directly, a reading thread raises DataReceived, and the line settings are kept as plain values.
 // The node is opened as a serial driver opens it, without making it the program's controlling
 // terminal: otherwise a program started as a session leader is hung up when the reader goes away.
 using System.Collections.Generic;
