@@ -62,6 +62,7 @@ namespace FennoRix.Tests
 			Assert.Contains("PDF;", printers);
 			Assert.Contains("Zebra;", printers);
 			Assert.Equal("True", _portal.Send("PrinterList/CanExecute"));
+			Assert.Equal("", _portal.Send("PrinterList/DebugMessage"));
 		}
 
 		[Fact]
@@ -90,6 +91,8 @@ namespace FennoRix.Tests
 
 			string[] label = Print("Printer/PrintTestLabel", "printerType=Label\nprinterName=PDF\ntemplateName=Avery5160", false);
 			Assert.Equal(new[] { "1,1 Line1" }, Places(label[0]));
+			Print("Printer/PrintTestLabel", "printerType=Label\nprinterName=PDF\ntemplateName=StockLabel", false);
+			Assert.Contains("012345678905", Barcodes());
 
 			// printerType comes before templateName in the request but after it in the call.
 			string[] coupons = Print("Printer/PrintCouponLabel", "couponId=SPRING\nprinterName=PDF\nprinterType=Sheet\ntemplateName=Coupon", false);

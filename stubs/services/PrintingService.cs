@@ -1,7 +1,8 @@
 // Stand-in for the company's printing service (PrintingService.asmx): hands out the labels to
 // print on a template, from files kept in its data folder, and keeps the errors it is sent.
 //   templates/<templateName>.json  the print set header (layout and fields) as JSON; a field may
-//                                  carry a "Name", which the test print set prints in it
+//                                  carry a "Name", which the test print set prints in it; a
+//                                  barcode field gets a code its barcode type can encode
 //   printsets/<stockLabelPrintSetId>.txt, coupons/<couponId>.txt
 //                                  one label a line: quantity|value|value|... (values in the
 //                                  template's field order)
@@ -10,6 +11,7 @@
 //                                  that contain it (all when empty)
 //   errors.log                     what LogError was sent, one entry a line
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Json;
@@ -61,8 +63,14 @@ namespace Services
 			return File.ReadAllText(Path.Combine(dataFolder, "templates", templateName + ".json"));
 		}
 
+		private static readonly Dictionary<string, string> TestBarcodes = new Dictionary<string, string>
+		{
+			{ "UPCA", "012345678905" }, { "I2of5", "0123456789" }, { "EAN13", "4006381333931" }
+		};
+
 		/// <summary>
-		/// One label whose fields hold their own names; a whole sheet of it for a sheet printer.
+		/// One label whose fields hold their own names, or a code for a barcode field; a whole sheet
+		/// of it for a sheet printer.
 		/// </summary>
 		private static string TestLabels(string template, string printerType)
 		{
@@ -71,7 +79,8 @@ namespace Services
 			{
 				header = XElement.Load(reader);
 			}
-			string[] names = header.Element("Fields").Elements().Select(field => (string)field.Element("Name") ?? "").ToArray();
+			string[] names = header.Element("Fields").Elements().Select(field => (string)field.Element("Type") == "Barcode"
+				? TestBarcodes[(string)field.Element("BarCodeData").Element("BarCodeType")] : (string)field.Element("Name") ?? "").ToArray();
 			int qty = printerType == "Sheet" ? (int)header.Element("LabelsAcross") * (int)header.Element("LabelsDown") : 1;
 			return Label(qty, names);
 		}
