@@ -65,7 +65,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
 
         public string getDebugInformation()
         {
-            return DebugMessage ?? "";
+            return DebugMessage;
         }
 
         public bool CanExecute()
