@@ -47,7 +47,18 @@ namespace Zenlelix.Brabenix.FennoRix
 				SecureRandom random = new SecureRandom();
 				RsaKeyPairGenerator keyGenerator = new RsaKeyPairGenerator();
 				keyGenerator.Init(new KeyGenerationParameters(random, 2048));
-				AsymmetricCipherKeyPair keyPair = keyGenerator.GenerateKeyPair();
+				// Mono pads the private exponent to the modulus' length, and the CRT values to half
+				// of it, when it hands a stored key to its TLS library, which refuses a value that
+				// then begins with a needless zero byte; such a key is generated again.
+				AsymmetricCipherKeyPair keyPair;
+				RsaPrivateCrtKeyParameters privateKey;
+				do
+				{
+					keyPair = keyGenerator.GenerateKeyPair();
+					privateKey = (RsaPrivateCrtKeyParameters)keyPair.Private;
+				}
+				while (privateKey.Exponent.BitLength < privateKey.Modulus.BitLength - 8
+					|| Array.Exists(new[] { privateKey.DP, privateKey.DQ, privateKey.QInv }, value => value.BitLength < privateKey.Modulus.BitLength / 2 - 8));
 
 				X509Name name = new X509Name("CN=" + prefix);
 				X509V3CertificateGenerator generator = new X509V3CertificateGenerator();
@@ -75,7 +86,7 @@ namespace Zenlelix.Brabenix.FennoRix
 				CspParameters keyContainer = new CspParameters { KeyContainerName = keyContainerName, Flags = CspProviderFlags.UseMachineKeyStore };
 				using (RSACryptoServiceProvider key = new RSACryptoServiceProvider(keyContainer))
 				{
-					key.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
+					key.ImportParameters(DotNetUtilities.ToRSAParameters(privateKey));
 					key.PersistKeyInCsp = true;
 				}
 				store.Open(OpenFlags.ReadWrite);
