@@ -44,13 +44,13 @@ namespace FennoRix.Tests
 		{
 			startReader("pt2000", "/dev/ttyUSB70", "42");
 			string[] devices = send("PopulateDeviceList").Split(';');
+			PortableDataReaderInterface readers = new PortableDataReaderInterface();
 			for (int i = 0; i < devices.Length; i++)
 			{
 				Assert.EndsWith(" (COM" + (i + 1) + ")", devices[i]);
+				Assert.Equal("COM" + (i + 1), readers.getComPort(devices[i]));
 			}
-			PortableDataReaderInterface readers = new PortableDataReaderInterface();
-			string reader = devices.Single(device => readers.getComPort(device) == "/dev/ttyUSB70");
-			Assert.StartsWith("USB Serial Port (COM", reader);
+			Assert.Contains(devices, device => device.StartsWith("USB Serial Port (COM"));
 			Assert.Equal(string.Join(";", devices) + ";", send("PortableDataReaderList"));
 		}
 
@@ -68,6 +68,17 @@ namespace FennoRix.Tests
 
 			Assert.Equal("3", readFile("/dev/ttyUSB72", "MetrologicSP5500", "sp.pdr"));
 			Assert.Equal("0042\n012345678905\t2\n096619756803\t5\n", File.ReadAllText(Path.Combine(_folder, "sp.pdr")));
+
+			// A port that will not open, and a base unplugged after the first probe, end the read with an error.
+			string refused = Path.Combine(_folder, "refused");
+			python("import socket,sys; socket.socket(socket.AF_UNIX).bind(sys.argv[1])", refused).WaitForExit();
+			Assert.Equal("1", readFile(refused, "PerconPT2000", "refused.pdr"));
+			Assert.StartsWith("Unable to connect to specified COM port", send("Status"));
+			File.WriteAllText(Path.Combine(_folder, "refused.pdr"), "closed");
+			python("import os,sys; p=sys.argv[1]; m,s=os.openpty(); os.path.lexists(p) and os.unlink(p); os.symlink(os.ttyname(s),p); os.read(m,1); os.close(m); os.unlink(p)", "/dev/ttyUSB74");
+			Portal.WaitUntil(() => File.Exists("/dev/ttyUSB74"));
+			Assert.Equal("1", readFile("/dev/ttyUSB74", "MetrologicSP5500", "unplugged.pdr"));
+			Assert.Equal("Failed to Initalize Base.", send("Status"));
 		}
 
 		[Fact]
@@ -163,6 +174,11 @@ namespace FennoRix.Tests
 			Portal.AnswerFileDialog(Path.Combine(_folder, fileName));
 			Portal.WaitUntil(() => send("StatusCode") != "0");
 			return send("StatusCode");
+		}
+
+		private static Process python(string program, string argument)
+		{
+			return Process.Start(new ProcessStartInfo("python3", "-c \"" + program + "\" " + argument) { UseShellExecute = false });
 		}
 
 		/// <summary>Starts the reader emulator with an inventory of the given lines; returns once its port exists.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -65,6 +66,18 @@ namespace FennoRix.Tests
 			}
 			Assert.True(tray.IsDisposed);
 			Assert.Throws<WebException>(() => Version());
+
+			// A start that fails half-way ends, rather than running on with no tray icon or listeners.
+			string startIcon = Path.Combine(Path.GetDirectoryName(typeof(SystemTrayNotify).Assembly.Location), "start.ico");
+			File.Move(startIcon, startIcon + ".moved");
+			try
+			{
+				Assert.True(new SystemTrayNotify().IsDisposed);
+			}
+			finally
+			{
+				File.Move(startIcon + ".moved", startIcon);
+			}
 		}
 
 		private static void AssertLogged(string folder, string text)
@@ -75,6 +88,9 @@ namespace FennoRix.Tests
 				System.Threading.Thread.Sleep(100);
 			}
 			Assert.Contains(Directory.GetFiles(logFolder), file => File.ReadAllText(file).Contains(text));
+			// The file in use is named after the day the program started.
+			Assert.Equal("FennoRix_Log_" + Process.GetCurrentProcess().StartTime.ToUniversalTime().ToString("yy-MM-dd") + ".txt",
+				Path.GetFileName(Directory.GetFiles(logFolder).OrderBy(File.GetLastWriteTimeUtc).Last()));
 		}
 	}
 }

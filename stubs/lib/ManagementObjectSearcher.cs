@@ -1,6 +1,7 @@
 // Stand-in for WMI's ManagementObjectSearcher (System.Management), whose Get() Mono does not
 // implement: the Win32_PnPEntity query is answered with this machine's serial ports, named the
-// Windows way ("USB Serial Port (COM2)", n counting from 1 in the order of SerialPort.GetPortNames()).
+// Windows way ("USB Serial Port (COM2)", n counting from 1 in the order of SerialPort.GetPortNames(),
+// which is how the SerialPort stand-in opens a port named COMn).
 using System.Collections.Generic;
 using System.IO.Ports;
 

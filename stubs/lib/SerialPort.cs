@@ -6,6 +6,7 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace System.IO.Ports
@@ -63,9 +64,14 @@ namespace System.IO.Ports
 			get { return _isOpen; }
 		}
 
+		/// <summary>
+		/// A Windows port name COMn stands for the nth device node in GetPortNames() order, as the WMI
+		/// stand-in names the devices; any other name is the device node's path.
+		/// </summary>
 		public SerialPort(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
 		{
-			_portName = portName;
+			Match windowsName = Regex.Match(portName, @"^COM(\d+)$");
+			_portName = windowsName.Success ? GetPortNames()[int.Parse(windowsName.Groups[1].Value) - 1] : portName;
 			BaudRate = baudRate;
 		}
 

@@ -182,18 +182,16 @@ namespace Zenlelix.Brabenix.FennoRix {
             finally {
                 if(_responseListener != null) {
                     try {
-                        fireNewRequestEvent(_contextListener.Request.UrlReferrer.AbsoluteUri
+                        fireNewRequestEvent(_contextListener.Request.UrlReferrer?.AbsoluteUri
                                                   , _contextListener.Request.RawUrl.TrimStart(new char[] { '/' }), responseString, _error);
                     }
                     catch(Exception evtException) {
                         _error = evtException.Message;
                     }
                     try {
+                        buffer = buffer ?? Encoding.UTF8.GetBytes("FAILURE WITHIN LISTENER");
                         _responseListener.ContentLength64 = buffer.Length;
-                        _responseListener.Close(buffer == null
-                            ? Encoding.UTF8.GetBytes("FAILURE WITHIN LISTENER")
-                            : buffer,
-                            true);
+                        _responseListener.Close(buffer, true);
                     }
                     catch(Exception connException) {
                         try {

@@ -90,6 +90,7 @@ namespace Zenlelix.Brabenix.FennoRix
 				if (File.Exists(shortcutPath))
 				{
 					Logger.Info("Auto-start shortcut exists");
+					return;
 				}
 				Logger.Info("Creating shortcut for Link at " + startupPath);
 				WshShell shell = new WshShell();

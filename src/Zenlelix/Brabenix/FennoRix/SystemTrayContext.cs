@@ -131,7 +131,7 @@ namespace Zenlelix.Brabenix.FennoRix {
             this.RequestListener = request;
             this.ContextListener = context;
             this.ResponseListener = response;
-            this._Error = error;
+            this.Error = error;
             this.Requester = "";
             this.RequestContext = "";
             this.Response = "";

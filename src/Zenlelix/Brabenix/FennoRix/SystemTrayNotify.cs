@@ -167,6 +167,7 @@ namespace Zenlelix.Brabenix.FennoRix
             catch (Exception e)
             {
                 Logger.Error("Error within program: " + e.ToString());
+                Dispose(true);
             }
 		}
 
@@ -328,7 +329,7 @@ namespace Zenlelix.Brabenix.FennoRix
                 // an empty last entry.
                 string[] subjectAlternativeNames = Regex.Split(storedSubjectAlternativeNames, @";");
                 // A non-numeric HttpsPort# throws here, and the exception reaches the
-                // constructor's outer catch, where it is only logged.
+                // constructor's outer catch, where it is logged and the tray disposed.
                 if (!CreateCert.Create(Prefix, int.Parse(HttpsPort), certPassword, subjectAlternativeNames))
                 {
                     return false;

@@ -30,7 +30,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
             catch (Exception e)
             {
                 string message = "Error Invalid function call sent to the " + typeof(T).FullName + " class. Function: " + methodName;
-                Logger.Error(string.Format(message + "\nException: " + e.Message), null);
+                Logger.Error(string.Format("{0}\nException: {1}", message, e.Message), null);
                 throw new Exception(message);
             }
         }

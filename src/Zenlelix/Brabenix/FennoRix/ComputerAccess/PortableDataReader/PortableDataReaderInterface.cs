@@ -6,6 +6,7 @@ using System.Management;
 using System.Windows;
 using System.IO.Ports;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using OpenNETCF.Desktop.Communication;
@@ -116,12 +117,12 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
         }
         /// <summary>
         /// Returns the port name for a device whose PnP name contains "COM", or an empty string if
-        /// none matches.
+        /// none matches. The port is the one named in brackets at the end of the device's name, e.g.
+        /// "COM3" for "USB Serial Port (COM3)".
         /// </summary>
         public string getComPort(string deviceName)
         {
             string returnValue = string.Empty;
-            int i = 0;
             bool isCorrect = false;
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("", "Select Name, Status, Description from Win32_PnPEntity");
             foreach (ManagementObject manReturn in searcher.Get())
@@ -134,7 +135,6 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                 catch
                 {
                 }
-                // Entries with no readable Name are skipped and do not advance the index.
                 if (!string.IsNullOrEmpty(_value) && _value.Contains("COM"))
                 {
                     if (_value.removeSemiColon() == deviceName)
@@ -142,14 +142,11 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                         isCorrect = true;
                         break;
                     }
-                    i++;
                 }
             }
             if (isCorrect)
             {
-                // If more PnP entries contain "COM" than there are port names, this indexing
-                // throws.
-                returnValue = SerialPort.GetPortNames()[i];
+                returnValue = Regex.Match(deviceName, @"\((COM\d+)\)$").Groups[1].Value;
             }
             return returnValue;
         }
@@ -304,6 +301,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
         /// <returns>true if successful</returns>
         private bool openPort()
         {
+            bool fileOpened = false;
             try
             {
                 // These reset the per-transfer state, because the same instance can be used for
@@ -317,6 +315,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                 _nextIsStoreCode = false;
                 ReaderStoreCode = string.Empty;
                 fout = new FileStream(_filePath, FileMode.Create, FileAccess.Write);
+                fileOpened = true;
 
                 // The PT2000 runs at 9600 with no timeout. Other readers get a 12 second one-shot
                 // timeout that aborts the read if nothing arrives.
@@ -331,6 +330,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
 
                 if (_comPort == null)
                 {
+                    fout.Close();
                     _status = "Invalid Com Port";
                     _statusCode = (int)StatusCodes.Error;
                     return false;
@@ -345,11 +345,15 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
             }
             catch (System.IO.IOException io)
             {
-                // A missing port is reported as a status. Any other IOException is taken to be the
-                // output file and is rethrown.
+                // A port error is reported as a status. An IOException before the output file is
+                // open is the file's, and is rethrown.
                 if (io.Message.Contains("The port") && io.Message.Contains("does not exist"))
                 {
                     _status = "Invalid Com Port";
+                }
+                else if (fileOpened)
+                {
+                    _status = "Unable to connect to specified COM port. If Problem persists, close your browser and try again.";
                 }
                 else
                 {
@@ -815,7 +819,8 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                         disableTimer();
                         _sp.Close();
                         fout.Close();
-                        openPort();
+                        if (!openPort())
+                            break;
                     }
                     _probing = false;
                     retVal = true;
@@ -854,7 +859,10 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
             }
             catch (Exception e)
             {
-                throw e;
+                // This runs on its own thread, where a thrown error would end the program.
+                DebugMessage = e.ToString();
+                _status = "Failed to Initalize Base.";
+                _statusCode = (int)StatusCodes.Error;
             }
         }
 
