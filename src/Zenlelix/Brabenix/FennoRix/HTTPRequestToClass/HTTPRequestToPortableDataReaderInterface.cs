@@ -198,27 +198,27 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 						var reader = new System.IO.StreamReader(stream, encoding);
 
 						//parses the input
-						string brabenixUserId, readerType, deleteFile, devicepath, uploadLink;
+						string comPort, readerType, parentId, brabenixUserId, login;
 
-						brabenixUserId = reader.ReadLine();
-						brabenixUserId = brabenixUserId.Substring(8);
+						comPort = reader.ReadLine();
+						comPort = comPort.Substring(8);
 
 						readerType = reader.ReadLine();
 						readerType = readerType.Substring(11);
 
-						deleteFile = reader.ReadLine();
-						deleteFile = deleteFile.Substring(9);
+						parentId = reader.ReadLine();
+						parentId = parentId.Substring(9);
 
-						devicepath = reader.ReadLine();
-						devicepath = devicepath.Substring(11);
+						brabenixUserId = reader.ReadLine();
+						brabenixUserId = brabenixUserId.Substring(11);
 
-						uploadLink = reader.ReadLine();
-						uploadLink = uploadLink.Substring(10);
+						login = reader.ReadLine();
+						login = login.Substring(10);
 
 						stream.Close();
 						reader.Close();
 
-						_portableDataReaderInterface.GetPortableReaderFile(brabenixUserId, readerType, deleteFile, devicepath, uploadLink);
+						_portableDataReaderInterface.GetPortableReaderFile(comPort, readerType, parentId, brabenixUserId, login);
 					}
 					else
 					{
@@ -384,30 +384,30 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 				if(requestListener.HasEntityBody)
 				{
 					//reads in the 5 variables from the stream using a reader
-					string brabenixUserId, deleteLocalFile, LocalFilePath, uploadLink, URLToSendToOnCompletion;
+					string filePath, parentId, brabenixUserId, login, storeCode;
 					var stream = requestListener.InputStream;
 					var encoding = requestListener.ContentEncoding;
 					var reader = new System.IO.StreamReader(stream, encoding);
 
+					filePath = reader.ReadLine();
+					filePath = filePath.Substring(9);
+
+					parentId = reader.ReadLine();
+					parentId = parentId.Substring(9);
+
 					brabenixUserId = reader.ReadLine();
-					brabenixUserId = brabenixUserId.Substring(9);
+					brabenixUserId = brabenixUserId.Substring(11);
 
-					deleteLocalFile = reader.ReadLine();
-					deleteLocalFile = deleteLocalFile.Substring(9);
+					login = reader.ReadLine();
+					login = login.Substring(10);
 
-					LocalFilePath = reader.ReadLine();
-					LocalFilePath = LocalFilePath.Substring(11);
-
-					uploadLink = reader.ReadLine();
-					uploadLink = uploadLink.Substring(10);
-
-					URLToSendToOnCompletion = reader.ReadLine();
-					URLToSendToOnCompletion = URLToSendToOnCompletion.Substring(10);
+					storeCode = reader.ReadLine();
+					storeCode = storeCode.Substring(10);
 
 					stream.Close();
 					reader.Close();
 
-					_portableDataReaderInterface.UploadExistingFile(brabenixUserId,deleteLocalFile,LocalFilePath,uploadLink,URLToSendToOnCompletion);
+					_portableDataReaderInterface.UploadExistingFile(filePath,parentId,brabenixUserId,login,storeCode);
 
 				}
 				else

@@ -133,20 +133,20 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 					var encoding = requestListener.ContentEncoding;
 					var reader = new System.IO.StreamReader(stream, encoding);
 
-					string printerName, label, labelStyle;
+					string printerType, printerName, templateName;
+					printerType = reader.ReadLine();
+					printerType = printerType.Substring(12);
+
 					printerName = reader.ReadLine();
 					printerName = printerName.Substring(12);
 
-					label = reader.ReadLine();
-					label = label.Substring(12);
-
-					labelStyle = reader.ReadLine();
-					labelStyle = labelStyle.Substring(13);
+					templateName = reader.ReadLine();
+					templateName = templateName.Substring(13);
 
 					stream.Close();
 					reader.Close();
 
-					_printer.PrintTestLabel(printerName, label, labelStyle);
+					_printer.PrintTestLabel(printerType, printerName, templateName);
 				}
 				else
 				{
@@ -175,23 +175,23 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 						var encoding = requestListener.ContentEncoding;
 						var reader = new System.IO.StreamReader(stream, encoding);
 
-						string printerName, coupon, expiration, labelStyle;
+						string couponId, printerName, printerType, templateName;
+						couponId = reader.ReadLine();
+						couponId = couponId.Substring(9);
+
 						printerName = reader.ReadLine();
-						printerName = printerName.Substring(9);
+						printerName = printerName.Substring(12);
 
-						coupon = reader.ReadLine();
-						coupon = coupon.Substring(12);
+						printerType = reader.ReadLine();
+						printerType = printerType.Substring(12);
 
-						expiration = reader.ReadLine();
-						expiration = expiration.Substring(12);
-
-						labelStyle = reader.ReadLine();
-						labelStyle = labelStyle.Substring(13);
+						templateName = reader.ReadLine();
+						templateName = templateName.Substring(13);
 
 						stream.Close();
 						reader.Close();
 
-						_printer.PrintCouponLabel(printerName, coupon, labelStyle, expiration);
+						_printer.PrintCouponLabel(couponId, printerName, templateName, printerType);
 					}
 					else
 					{
@@ -225,26 +225,26 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 						var encoding = requestListener.ContentEncoding;
 						var reader = new System.IO.StreamReader(stream, encoding);
 
-						string printerName, line1, line2, line3, specialInformation;
+						string organizationId, parmString, printerName, printerType, templateName;
+						organizationId = reader.ReadLine();
+						organizationId = organizationId.Substring(15);
+
+						parmString = reader.ReadLine();
+						parmString = parmString.Substring(11);
+
 						printerName = reader.ReadLine();
-						printerName = printerName.Substring(15);
+						printerName = printerName.Substring(12);
 
-						line1 = reader.ReadLine();
-						line1 = line1.Substring(11);
+						printerType = reader.ReadLine();
+						printerType = printerType.Substring(12);
 
-						line2 = reader.ReadLine();
-						line2 = line2.Substring(12);
-
-						line3 = reader.ReadLine();
-						line3 = line3.Substring(12);
-
-						specialInformation = reader.ReadLine();
-						specialInformation = specialInformation.Substring(13);
+						templateName = reader.ReadLine();
+						templateName = templateName.Substring(13);
 
 						stream.Close();
 						reader.Close();
 
-						_printer.PrintMailingLabels(printerName, line1, line2, line3, specialInformation);
+						_printer.PrintMailingLabels(organizationId, parmString, printerName, printerType, templateName);
 					}
 					else
 					{
@@ -274,20 +274,20 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 						var encoding = requestListener.ContentEncoding;
 						var reader = new System.IO.StreamReader(stream, encoding);
 
-						string printerName, documentName;
+						string printerName, printerType;
 						printerName = reader.ReadLine();
 						printerName = printerName.Substring(12);
 
-						documentName = reader.ReadLine();
-						documentName = documentName.Substring(12);
+						printerType = reader.ReadLine();
+						printerType = printerType.Substring(12);
 
-						string command = reader.ReadToEnd();
-						command = command.Substring(9);
+						string commands = reader.ReadToEnd();
+						commands = commands.Substring(9);
 
 						stream.Close();
 						reader.Close();
 
-						_printer.PrintRawCommands(printerName, documentName, command);
+						_printer.PrintRawCommands(printerName, printerType, commands);
 					}
 					else
 					{
@@ -365,32 +365,32 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 					if(_printer.IsFinishedPrinting)
 					{
 						//placeholders for the values being read in
-						string printerName, label, labelStyle, printSetJSON;
-						int numberOfLabels, startingRow;
+						string stockLabelPrintSetId, printerName, printerType, templateName;
+						int firstPageStartingRow, firstPageStartingColumn;
 
 						var stream = requestListener.InputStream;
 						var encoding = requestListener.ContentEncoding;
 						var reader = new System.IO.StreamReader(stream, encoding);
 
+						stockLabelPrintSetId = reader.ReadLine();
+						stockLabelPrintSetId = stockLabelPrintSetId.Substring(21);
+
 						printerName = reader.ReadLine();
-						printerName = printerName.Substring(21);
+						printerName = printerName.Substring(12);
 
-						label = reader.ReadLine();
-						label = label.Substring(12);
+						printerType = reader.ReadLine();
+						printerType = printerType.Substring(12);
 
-						labelStyle = reader.ReadLine();
-						labelStyle = labelStyle.Substring(12);
+						templateName = reader.ReadLine();
+						templateName = templateName.Substring(13);
 
-						printSetJSON = reader.ReadLine();
-						printSetJSON = printSetJSON.Substring(13);
-
-						numberOfLabels = int.Parse(reader.ReadLine().Substring(21));
-						startingRow = int.Parse(reader.ReadLine().Substring(24));
+						firstPageStartingRow = int.Parse(reader.ReadLine().Substring(21));
+						firstPageStartingColumn = int.Parse(reader.ReadLine().Substring(24));
 
 						stream.Close();
 						reader.Close();
 
-						_printer.PrintLabelPrintSet(printerName, label, labelStyle, printSetJSON, numberOfLabels, startingRow);
+						_printer.PrintLabelPrintSet(stockLabelPrintSetId, printerName, printerType, templateName, firstPageStartingRow, firstPageStartingColumn);
 					}
 					else
 					{
