@@ -300,7 +300,7 @@ namespace Zenlelix.Brabenix.FennoRix {
         }
 
         private void RaiseMasterValuesChanged(object sender, EventArgs e) {
-            if(e is NotifyOfValuesSet && e is NotifyOfValuesSet) {
+            if(e is NotifyOfValuesSet) {
                 NotifyOfValuesSet args = e as NotifyOfValuesSet;
                 _organizationId = args.OrganizationId;
                 _brabenixUserId = args.BrabenixUserId;

@@ -594,21 +594,18 @@ namespace Zenlelix.Brabenix.FennoRix
             
             if (e is NotifyOfListenerStateArgs)
             {
-                if (e is NotifyOfListenerStateArgs)
+                NotifyOfListenerStateArgs newListenerStateEvent = e as NotifyOfListenerStateArgs;
+                string errors = newListenerStateEvent.Error;
+                // "No Errors" must match exactly; any other text is logged as errors.
+                if (errors == "No Errors")
                 {
-                    NotifyOfListenerStateArgs newListenerStateEvent = e as NotifyOfListenerStateArgs;
-                    string errors = newListenerStateEvent.Error;
-                    // "No Errors" must match exactly; any other text is logged as errors.
-                    if (errors == "No Errors")
-                    {
-                        Logger.Info("State Change: " + newListenerStateEvent.State);
-                    }
-                    else
-                    {
-                        Logger.Info("State Change: " + newListenerStateEvent.State 
-                            + Environment.NewLine
-                            + "Errors: " + errors);
-                    }
+                    Logger.Info("State Change: " + newListenerStateEvent.State);
+                }
+                else
+                {
+                    Logger.Info("State Change: " + newListenerStateEvent.State 
+                        + Environment.NewLine
+                        + "Errors: " + errors);
                 }
             }
         }
@@ -617,16 +614,13 @@ namespace Zenlelix.Brabenix.FennoRix
         {
             if(e is NotifyOfMasterValuesSet)
             {
-                if (e is NotifyOfMasterValuesSet)
-                {
-                    NotifyOfMasterValuesSet newMasterValuesSetEvent = e as NotifyOfMasterValuesSet;
+                NotifyOfMasterValuesSet newMasterValuesSetEvent = e as NotifyOfMasterValuesSet;
 
-                    // GlobalContext properties are process-wide, so every later log entry from any
-                    // thread carries these values until the next update.
-                    log4net.GlobalContext.Properties["OrgId"] = newMasterValuesSetEvent.OrganizationId;
-                    log4net.GlobalContext.Properties["BrabenixUserId"] = newMasterValuesSetEvent.BrabenixUserId;
-                    Logger.Info("OrgID And/Or BrabenixUserId Updated");
-                }
+                // GlobalContext properties are process-wide, so every later log entry from any
+                // thread carries these values until the next update.
+                log4net.GlobalContext.Properties["OrgId"] = newMasterValuesSetEvent.OrganizationId;
+                log4net.GlobalContext.Properties["BrabenixUserId"] = newMasterValuesSetEvent.BrabenixUserId;
+                Logger.Info("OrgID And/Or BrabenixUserId Updated");
             }
         }
 		
