@@ -45,7 +45,7 @@ namespace Zenlelix.Brabenix.FennoRix
 
         private const int IconSize = 16;
 
-        private static readonly Size SystemTrayIconSize = new Size(16, 16);
+        private static readonly Size SystemTrayIconSize = new Size(IconSize, IconSize);
 
         public SystemTrayNotify()
 		{

@@ -792,7 +792,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                 Thread.CurrentThread.Join(200);
                 _sp.BaudRate = i;
                 _dataReceived = false;
-                _sp.Write(Encoding.ASCII.GetString(new byte[] { 0x0F }));
+                _sp.Write(_si.ToString());
                 Thread.CurrentThread.Join(200);
                 if (_dataReceived)
                 {
