@@ -158,10 +158,10 @@ namespace Zenlelix.Brabenix.FennoRix
 			if (processes.Count() > 0)
 			{
 				Logger.Info(@"Killing Other Instances from oldest to newest");
-				IOrderedEnumerable<Process> proce = processes.OrderBy(proc => proc.StartTime);
-				processes = proce.ToArray();
-				Logger.Info(String.Format(@"Found " + processes.Length + " processes running."));
-				foreach (Process proc in proce)
+				IOrderedEnumerable<Process> oldestFirst = processes.OrderBy(proc => proc.StartTime);
+				processes = oldestFirst.ToArray();
+				Logger.Info(@"Found " + processes.Length + " processes running.");
+				foreach (Process proc in oldestFirst)
 				{
 					if (Process.GetCurrentProcess().Id != proc.Id)
 					{

@@ -175,9 +175,9 @@ namespace Zenlelix.Brabenix.FennoRix
         {
             string ipStrings = "";
             // Each address is followed by a line break, so the log shows one IP per line.
-            foreach (IPAddress _IP in Dns.GetHostAddresses(Dns.GetHostName()))
+            foreach (IPAddress address in Dns.GetHostAddresses(Dns.GetHostName()))
             {
-                ipStrings = ipStrings + _IP.ToString() + Environment.NewLine;
+                ipStrings = ipStrings + address.ToString() + Environment.NewLine;
             }
             Logger.Info("Machine Name: " + Environment.MachineName + Environment.NewLine +
                 "IP Addresses: " + ipStrings + Environment.NewLine +

@@ -369,7 +369,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                 disableTimer();
                 return false;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 if (_sp != null && _sp.IsOpen)
                 {
@@ -379,7 +379,6 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                     fout.Close();
                 _status = "Unable to connect to specified COM port. If Problem persists, close your browser and try again.";
                 _statusCode = (int)StatusCodes.Error;
-                e.Message.Insert(0, string.Empty);
                 disableTimer();
                 return false;
             }
@@ -783,14 +782,14 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
             bool retVal = false;
             _probing = true;
             Thread.Sleep(200);
-            foreach (int i in new int[] { 115200, 57600, 38400, 19200, 9600 })
+            foreach (int baudRate in new int[] { 115200, 57600, 38400, 19200, 9600 })
             {
                 _sp.DiscardInBuffer();
                 _sp.RtsEnable = false;
                 // The 200 ms waits give the base time to respond. _dataReceived is set from the
                 // DataReceived event on another thread.
                 Thread.CurrentThread.Join(200);
-                _sp.BaudRate = i;
+                _sp.BaudRate = baudRate;
                 _dataReceived = false;
                 _sp.Write(_si.ToString());
                 Thread.CurrentThread.Join(200);
@@ -812,7 +811,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                         _sp.Close();
                     // At a rate other than 115200, the file and port are reopened through openPort
                     // after the reset pause.
-                    if (i != 115200)
+                    if (baudRate != 115200)
                     {
                         _status = "Resetting base ...";
                         Thread.CurrentThread.Join(500);
@@ -946,8 +945,8 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
             try
             {
                 string storeCode;
-                int test1;
-                int test2;
+                int fileCode;
+                int currentCode;
                 _status = string.Empty;
                 _statusCode = 0;
                 // This opens _filePath, not the filePath parameter. Every current caller passes
@@ -957,9 +956,9 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                     storeCode = new StreamReader(fsFile).ReadLine();
                     if (ValidateStoreCode)
                     {
-                        if (!int.TryParse(storeCode, out test1)
-                        || !int.TryParse(currentStoreCode, out test2)
-                        || test2 != test1)
+                        if (!int.TryParse(storeCode, out fileCode)
+                        || !int.TryParse(currentStoreCode, out currentCode)
+                        || currentCode != fileCode)
                         {
                             _status = "Store Code is not valid";
                             _statusCode = (int)StatusCodes.StoreCodeDoesNotMatch;

@@ -101,9 +101,9 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Printer
                 return true;
 
             }
-            catch (Exception xx)
+            catch (Exception x)
             {
-                this.DebugMessage = xx.ToString();
+                this.DebugMessage = x.ToString();
                 return false;
             }
 
