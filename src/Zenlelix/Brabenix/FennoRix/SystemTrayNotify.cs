@@ -221,9 +221,7 @@ namespace Zenlelix.Brabenix.FennoRix
             networkInfo.CreateNoWindow = true;
 
             Process process = Process.Start(networkInfo);
-            string outputRaw = process.StandardOutput.ReadToEnd();
-
-            return outputRaw;
+            return process.StandardOutput.ReadToEnd();
         }
 
         private bool NetShellHttpShow(string url)

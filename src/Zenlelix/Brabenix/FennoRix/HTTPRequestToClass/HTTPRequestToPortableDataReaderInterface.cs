@@ -301,8 +301,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 		{
 			try
 			{
-				int statusCode = _portableDataReaderInterface.StatusCode;
-				return statusCode.ToString();
+				return _portableDataReaderInterface.StatusCode.ToString();
 			}catch(Exception e){
 				throw new Exception("Error in PortableDataReaderInterface: " + e.ToString());
 			}
@@ -371,8 +370,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 		private string IsGettingFile()
 		{
 			try{
-				bool toReturn = _portableDataReaderInterface.IsGettingFile;
-				return toReturn.ToString();
+				return _portableDataReaderInterface.IsGettingFile.ToString();
 			}catch(Exception e){
 				throw new Exception("Error in PortableDataReader Interface: " + e.ToString());
 			}
@@ -424,8 +422,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 		{
 			try
 			{
-				bool toReturn = _portableDataReaderInterface.CanExecute();
-				return toReturn.ToString();
+				return _portableDataReaderInterface.CanExecute().ToString();
 			}catch(Exception e){
 				throw new Exception("Error in PortableDataReaderInterface: executing CanExecute: " + e.ToString());
 			}

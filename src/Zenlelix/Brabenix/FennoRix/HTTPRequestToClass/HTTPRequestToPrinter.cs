@@ -78,8 +78,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 		{
 			try
 			{
-				bool toReturn = _printer.IsFinishedPrinting;
-				return toReturn.ToString();
+				return _printer.IsFinishedPrinting.ToString();
 			}catch(Exception e){
 				throw new Exception("Error in Printer: getting the value of IsFinishedPrinting: " + e.ToString());
 			}
@@ -412,8 +411,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 		{
 			try
 			{
-				bool toReturn = _printer.CanExecute();
-				return toReturn.ToString();
+				return _printer.CanExecute().ToString();
 			}catch(Exception e){
 				throw new Exception("Error in Printer: executing CanExecute: " + e.ToString());
 			}

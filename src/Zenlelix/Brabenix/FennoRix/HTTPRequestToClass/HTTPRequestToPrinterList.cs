@@ -60,8 +60,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 	{
 		try
 		{
-			bool toReturn = _printerList.CanExecute();
-			return toReturn.ToString();
+			return _printerList.CanExecute().ToString();
 		}catch(Exception e){
 			throw new Exception("Error in PrinterList: executing CanExecute: " + e.ToString());
 		}

@@ -95,8 +95,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                var returnData = _quickBooksInterface.getDebugInformation();
-                return returnData;
+                return _quickBooksInterface.getDebugInformation();
             }
             catch(Exception e)
             {
@@ -125,8 +124,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                bool exists = _quickBooksInterface.CanExecute();
-                return exists + "";
+                return _quickBooksInterface.CanExecute() + "";
             }
             catch(Exception e)
             {
@@ -138,8 +136,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                bool exists = _quickBooksInterface.CanLoadAssembly();
-                return exists + "";
+                return _quickBooksInterface.CanLoadAssembly() + "";
             }
             catch(Exception e)
             {
@@ -151,8 +148,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                bool openedConnection = _quickBooksInterface.OpenOnlineConnection();
-                return openedConnection + "";
+                return _quickBooksInterface.OpenOnlineConnection() + "";
             }
             catch(Exception e)
             {
@@ -164,8 +160,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                bool getting_file = _quickBooksInterface.IsGettingFile;
-                return getting_file + "";
+                return _quickBooksInterface.IsGettingFile + "";
             }
             catch(Exception e)
             {
@@ -181,8 +176,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
                 var request = reader.ReadLine();
 
                 request = request.Substring(9);
-                bool value = _quickBooksInterface.OpenLocalConnection(request);
-                return value + "";
+                return _quickBooksInterface.OpenLocalConnection(request) + "";
             }
             catch(Exception e)
             {
@@ -213,8 +207,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
 
                 request = request.Substring(5);
 
-                var returnData = _quickBooksInterface.GetQuickBooksAccounts(Byte.Parse(request));
-                return returnData;
+                return _quickBooksInterface.GetQuickBooksAccounts(Byte.Parse(request));
             }
             catch(Exception e)
             {
@@ -226,8 +219,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                var returnData = _quickBooksInterface.GetQuickBooksVendors();
-                return returnData;
+                return _quickBooksInterface.GetQuickBooksVendors();
             }
             catch(Exception e)
             {
@@ -239,8 +231,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                var returnData = _quickBooksInterface.GetQuickBooksClasses();
-                return returnData;
+                return _quickBooksInterface.GetQuickBooksClasses();
             }
             catch(Exception e)
             {
@@ -254,8 +245,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
             {
                 if(!_quickBooksInterface.IsGettingFile)
                 {
-                    bool filenameFound = _quickBooksInterface.GetQuickBooksFilename();
-                    return filenameFound + "";
+                    return _quickBooksInterface.GetQuickBooksFilename() + "";
                 }
 
                 return "false";
@@ -330,8 +320,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                bool isFinished = _quickBooksInterface.IsFinished;
-                return isFinished + "";
+                return _quickBooksInterface.IsFinished + "";
             }
             catch(Exception e)
             {
@@ -357,8 +346,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                bool value = _quickBooksInterface.HasErrors;
-                return value + "";
+                return _quickBooksInterface.HasErrors + "";
             }
             catch(Exception e)
             {

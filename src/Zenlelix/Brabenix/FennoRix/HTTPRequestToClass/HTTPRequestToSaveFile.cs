@@ -126,8 +126,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                var status = _saveFile.Status;
-                return status;
+                return _saveFile.Status;
             }
             catch (Exception e)
             {
@@ -191,8 +190,7 @@ namespace Zenlelix.Brabenix.FennoRix.HTTPRequestToClass
         {
             try
             {
-                bool exists = _saveFile.CanExecute();
-                return exists + "";
+                return _saveFile.CanExecute() + "";
             }
             catch (Exception e)
             {

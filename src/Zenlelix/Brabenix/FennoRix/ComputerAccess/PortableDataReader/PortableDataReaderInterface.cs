@@ -287,12 +287,12 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
             _openFileDialog.Filter = "(*.pdr)|*.pdr|All files (*.*)|*.*";
             // Both dialogs are created once and reused. Their FileOk handlers do the real work
             // after the user picks a file.
-            _openFileDialog.FileOk += (Sender, e) => openFileDialog_FileOk(Sender, e);
+            _openFileDialog.FileOk += openFileDialog_FileOk;
 
             _saveFileDialog = new SaveFileDialog();
             _saveFileDialog.DefaultExt = "pdr";
             _saveFileDialog.Filter = "(*.pdr)|*.pdr|All files (*.*)|*.*";
-            _saveFileDialog.FileOk += (Sender, e) => saveFileDialog_FileOk(Sender, e);
+            _saveFileDialog.FileOk += saveFileDialog_FileOk;
 
             _isGettingFile = false;
         }

@@ -110,7 +110,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.Quickbooks
             _openFileDialog = new OpenFileDialog();
             _openFileDialog.Title = "Open QuickBooks company file";
             _openFileDialog.Filter = "QuickBooks company files (*.qbw)|*.qbw|All files (*.*)|*.*";
-            _openFileDialog.FileOk += (Sender, e) => openFileDialog_FileOk(Sender, e);
+            _openFileDialog.FileOk += openFileDialog_FileOk;
             // On OK, openFileDialog_FileOk has already set the path and cleared the flag.
             if (_openFileDialog.ShowDialog(ProcessManipulation.GetForemostIEWindow()) != DialogResult.OK)
             {
