@@ -920,7 +920,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
 
             _filePath = "";
             _status = "";
-            _statusCode = 0;
+            _statusCode = (int)StatusCodes.Working;
             _isGettingFile = true;
             Thread _newThread = new Thread(StartGetPortableReaderFile);
             _newThread.SetApartmentState(ApartmentState.STA);
@@ -948,7 +948,7 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
                 int fileCode;
                 int currentCode;
                 _status = string.Empty;
-                _statusCode = 0;
+                _statusCode = (int)StatusCodes.Working;
                 // This opens _filePath, not the filePath parameter. Every current caller passes
                 // the same value.
                 using (FileStream fsFile = new FileStream(_filePath, FileMode.Open, FileAccess.Read))
