@@ -125,19 +125,19 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
             string returnValue = string.Empty;
             bool isCorrect = false;
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("", "Select Name, Status, Description from Win32_PnPEntity");
-            foreach (ManagementObject manReturn in searcher.Get())
+            foreach (ManagementObject pnpEntity in searcher.Get())
             {
-                string _value = string.Empty;
+                string name = string.Empty;
                 try
                 {
-                    _value = manReturn.GetPropertyValue("Name").ToString();
+                    name = pnpEntity.GetPropertyValue("Name").ToString();
                 }
                 catch
                 {
                 }
-                if (!string.IsNullOrEmpty(_value) && _value.Contains("COM"))
+                if (!string.IsNullOrEmpty(name) && name.Contains("COM"))
                 {
-                    if (_value.removeSemiColon() == deviceName)
+                    if (name.removeSemiColon() == deviceName)
                     {
                         isCorrect = true;
                         break;
@@ -156,27 +156,27 @@ namespace Zenlelix.Brabenix.FennoRix.ComputerAccess.PortableDataReader
         /// </summary>
         public string PopulateDeviceList()
         {
-            string _privateReturnValue = string.Empty;
+            string deviceList = string.Empty;
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("", "Select Name, Status, Description from Win32_PnPEntity");
             try
             {
-                foreach (ManagementObject manReturn in searcher.Get())
+                foreach (ManagementObject pnpEntity in searcher.Get())
                 {
-                    string _value = string.Empty;
+                    string name = string.Empty;
                     try
                     {
-                        _value = manReturn.GetPropertyValue("Name") as string;
+                        name = pnpEntity.GetPropertyValue("Name") as string;
                     }
                     catch
                     {
                     }
-                    if (!string.IsNullOrEmpty(_value) && _value.Contains("COM"))
+                    if (!string.IsNullOrEmpty(name) && name.Contains("COM"))
                     {
-                        _privateReturnValue += _value.removeSemiColon() + ";";
+                        deviceList += name.removeSemiColon() + ";";
                     }
                 }
 
-                return _privateReturnValue;
+                return deviceList;
             }
             catch (Exception e)
             {
